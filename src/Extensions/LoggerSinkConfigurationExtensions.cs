@@ -1,0 +1,21 @@
+using Plugin.LogEventSinks;
+using Serilog;
+using Serilog.Configuration;
+using Serilog.Events;
+using System;
+
+namespace Plugin.Extensions
+{
+    public static class LoggerSinkConfigurationExtensions
+    {
+        /// <summary>
+        /// A null format provider makes RenderMessage use the current culture.
+        /// </summary>
+        public static LoggerConfiguration IikoSink(
+            this LoggerSinkConfiguration loggerConfiguration,
+            IFormatProvider formatProvider = null)
+        {
+            return loggerConfiguration.Sink(new IikoSink(formatProvider));
+        }
+    }
+}
