@@ -1,5 +1,4 @@
-// Stand-in for the till program's API library, which no registry serves: only the members that the
-// plug-in calls. The host sets PluginContext.Log; until then each line goes to standard output.
+// Stand-in for the till program's API library, which no registry serves: the members the plug-in calls.
 using System;
 
 namespace Resto.Front.Api
@@ -32,7 +31,6 @@ namespace Resto.Front.Api
 
 namespace Resto.Front.Api.Attributes
 {
-    [AttributeUsage(AttributeTargets.Class)]
     public sealed class PluginLicenseModuleIdAttribute : Attribute
     {
         public PluginLicenseModuleIdAttribute(int moduleId)

@@ -1,5 +1,4 @@
-// Stand-in for the Sentry.Serilog package, which no registry serves here: a Serilog sink that hands
-// events to the real Sentry SDK, which sends them.
+// Stand-in for the Sentry.Serilog package, which no registry serves: the real Sentry SDK sends.
 using Serilog;
 using Serilog.Configuration;
 using Serilog.Core;
@@ -16,19 +15,14 @@ namespace Sentry.Serilog
 
     public static class SentrySinkExtensions
     {
-        public static LoggerConfiguration Sentry(
-            this LoggerSinkConfiguration loggerConfiguration,
-            Action<SentrySerilogOptions> configureOptions)
+        public static LoggerConfiguration Sentry(this LoggerSinkConfiguration sinks, Action<SentrySerilogOptions> configure)
         {
             var options = new SentrySerilogOptions();
-            configureOptions(options);
-            return loggerConfiguration.Sink(new SentrySink(options));
+            configure(options);
+            return sinks.Sink(new SentrySink(options));
         }
     }
 
-    /// <summary>
-    /// Initializes the SDK when built and closes it, which flushes it, when the logger is disposed.
-    /// </summary>
     public sealed class SentrySink : ILogEventSink, IDisposable
     {
         private readonly SentrySerilogOptions _options;
@@ -43,7 +37,7 @@ namespace Sentry.Serilog
         public void Emit(LogEvent logEvent)
         {
             var message = logEvent.RenderMessage();
-            // Serilog's levels sit one step above Sentry's, and Verbose falls to Debug with Debug.
+            // Serilog's levels sit one step above Sentry's; Verbose falls to Debug.
             var level = (SentryLevel)Math.Max((int)logEvent.Level - 1, 0);
 
             if (logEvent.Level >= _options.MinimumEventLevel)
@@ -57,9 +51,6 @@ namespace Sentry.Serilog
             }
         }
 
-        public void Dispose()
-        {
-            _sdk.Dispose();
-        }
+        public void Dispose() => _sdk.Dispose();
     }
 }
