@@ -1,3 +1,5 @@
+using System;
+
 namespace Plugin
 {
     public static class Consts
@@ -8,8 +10,9 @@ namespace Plugin
 		/// </summary>
 		public const int PluginLicenseModuleId = 21016318;
 
-		public const string SentryDsn = "https://PUBLIC_KEY@sentry.example/PROJECT_ID";
-		public const string ElkUrl = "https://logs.example";
+		// Read each time the logger is built, so a run can point them elsewhere.
+		public static string SentryDsn => Environment.GetEnvironmentVariable("SENTRY_DSN") ?? "https://PUBLIC_KEY@sentry.example/PROJECT_ID";
+		public static string ElkUrl => Environment.GetEnvironmentVariable("ELK_URL") ?? "https://logs.example";
 
 		/// <summary>
 		/// Sent as a log property, a Sentry release and tag, and passed to Run.
