@@ -1,7 +1,6 @@
 using Plugin.LogEventSinks;
 using Serilog;
 using Serilog.Configuration;
-using Serilog.Events;
 using System;
 
 namespace Plugin.Extensions
